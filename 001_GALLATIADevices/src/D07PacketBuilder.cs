@@ -57,6 +57,7 @@ namespace GALLATIA.Devices
             }
             packet = new D07Packet(raw[0], raw[2]);
             packet.LenghtValue = raw[1];
+            packet.CheckCodeValue = raw[raw.Length - 1];
             // A bare 4-byte frame keeps DataValues null; the check sum treats null as no data.
             if (raw.Length > D07Packet.MinBytes)
             {

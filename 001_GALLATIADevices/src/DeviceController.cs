@@ -491,14 +491,13 @@ namespace GALLATIA.Devices
             var result = new TempCorrectionSet();
             result.Temps = new sbyte[8];
             result.Corrections = new int[9];
-            // The first eight bytes hold temperatures, the next eight their corrections, and byte
-            // 16 goes raw into the ninth correction slot.
+            // The first eight bytes hold temperatures, the next nine their corrections.
             for (int i = 0; i < 8; i++)
             {
                 result.Temps[i] = ValueConvert.TempFrom(packet.DataValues[i]);
                 result.Corrections[i] = ValueConvert.TempCorrectionFrom(packet.DataValues[i + 8]);
             }
-            result.Corrections[8] = packet.DataValues[16];
+            result.Corrections[8] = ValueConvert.TempCorrectionFrom(packet.DataValues[16]);
             return result;
         }
 
@@ -516,7 +515,7 @@ namespace GALLATIA.Devices
                 result.Temps[i] = ValueConvert.TempFrom(packet.DataValues[i]);
                 result.Corrections[i] = ValueConvert.TempCorrectionFrom(packet.DataValues[i + 8]);
             }
-            result.Corrections[8] = packet.DataValues[16];
+            result.Corrections[8] = ValueConvert.TempCorrectionFrom(packet.DataValues[16]);
             return result;
         }
 

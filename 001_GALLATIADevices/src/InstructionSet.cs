@@ -231,7 +231,7 @@ namespace GALLATIA.Devices
         /// <summary>
         /// 设置调精液位传感器温度查表法校正数值
         /// </summary>
-        public static byte[] SetGasTempValueCorrection { get { return new byte[] { 0xd7, 0xd8, 0xd9, 0xda, 0xdb, 0xdc, 0xde, 0xdf }; } }
+        public static byte[] SetGasTempValueCorrection { get { return new byte[] { 0xd7, 0xd8, 0xd9, 0xda, 0xdb, 0xdc, 0xdd, 0xde, 0xdf }; } }
 
         /// <summary>
         /// 设置参数恢复出厂默认设置指令

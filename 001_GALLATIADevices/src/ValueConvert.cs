@@ -45,7 +45,7 @@ namespace GALLATIA.Devices
                 case 0x00:
                     return FuelTypes.LPG;
                 case 0x01:
-                    return FuelTypes.Gasoline;
+                    return FuelTypes.CNG;
                 default:
                     throw new ArgumentException();//值不对就报错
             }
@@ -57,7 +57,7 @@ namespace GALLATIA.Devices
             {
                 case FuelTypes.LPG:
                     return 0x00;
-                case FuelTypes.Gasoline:
+                case FuelTypes.CNG:
                     return 0x01;
                 default:
                     throw new ArgumentException();
@@ -71,9 +71,9 @@ namespace GALLATIA.Devices
                 case 0x00:
                     return Injections.Sequential;
                 case 0x01:
-                    return Injections.Overlay;
+                    return Injections.SemiSequential;
                 case 0x02:
-                    return Injections.Undefine;
+                    return Injections.FullGroup;
                 default:
                     throw new ArgumentException();
             }
@@ -85,9 +85,9 @@ namespace GALLATIA.Devices
             {
                 case Injections.Sequential:
                     return 0x00;
-                case Injections.Overlay:
+                case Injections.SemiSequential:
                     return 0x01;
-                case Injections.Undefine:
+                case Injections.FullGroup:
                     return 0x02;
                 default:
                     throw new ArgumentException();
@@ -126,9 +126,9 @@ namespace GALLATIA.Devices
             switch (value)
             {
                 case 0x00:
-                    return SwitchModes.Transient;
+                    return SwitchModes.InAcceleration;
                 case 0x01:
-                    return SwitchModes.SensorBased;
+                    return SwitchModes.InDecelertion;
                 default:
                     throw new ArgumentException();
             }
@@ -138,9 +138,9 @@ namespace GALLATIA.Devices
         {
             switch (switchMode)
             {
-                case SwitchModes.Transient:
+                case SwitchModes.InAcceleration:
                     return 0x00;
-                case SwitchModes.SensorBased:
+                case SwitchModes.InDecelertion:
                     return 0x01;
                 default:
                     throw new ArgumentException();
@@ -224,9 +224,9 @@ namespace GALLATIA.Devices
             switch (value)
             {
                 case 0x00:
-                    return TempSensTypes.PT500;
+                    return TempSensTypes.Ohm10K;
                 case 0x01:
-                    return TempSensTypes.PT1000;
+                    return TempSensTypes.Ohm4K7;
                 default:
                     throw new ArgumentException();
             }
@@ -236,9 +236,9 @@ namespace GALLATIA.Devices
         {
             switch (value)
             {
-                case TempSensTypes.PT500:
+                case TempSensTypes.Ohm10K:
                     return 0x00;
-                case TempSensTypes.PT1000:
+                case TempSensTypes.Ohm4K7:
                     return 0x01;
                 default:
                     throw new ArgumentException();
@@ -250,11 +250,11 @@ namespace GALLATIA.Devices
             switch (value)
             {
                 case 0x00:
-                    return LevelIndicatorSensTypes.None;
+                    return LevelIndicatorSensTypes.CB03;
                 case 0x02:
-                    return LevelIndicatorSensTypes.Single;
+                    return LevelIndicatorSensTypes.Ohm0_90;
                 case 0x05:
-                    return LevelIndicatorSensTypes.Double;
+                    return LevelIndicatorSensTypes.Ohm110_0;
                 default:
                     throw new ArgumentException();
             }
@@ -264,11 +264,11 @@ namespace GALLATIA.Devices
         {
             switch (value)
             {
-                case LevelIndicatorSensTypes.None:
+                case LevelIndicatorSensTypes.CB03:
                     return 0x00;
-                case LevelIndicatorSensTypes.Single:
+                case LevelIndicatorSensTypes.Ohm0_90:
                     return 0x02;
-                case LevelIndicatorSensTypes.Double:
+                case LevelIndicatorSensTypes.Ohm110_0:
                     return 0x05;
                 default:
                     throw new ArgumentException();
@@ -323,9 +323,9 @@ namespace GALLATIA.Devices
             switch (value)
             {
                 case 0x00:
-                    return PRMSources.In;
+                    return PRMSources.Sensor;
                 case 0x01:
-                    return PRMSources.Out;
+                    return PRMSources.InjectionNozzle;
                 default:
                     throw new ArgumentException();
             }
@@ -335,9 +335,9 @@ namespace GALLATIA.Devices
         {
             switch (value)
             {
-                case PRMSources.In:
+                case PRMSources.Sensor:
                     return 0x00;
-                case PRMSources.Out:
+                case PRMSources.InjectionNozzle:
                     return 0x01;
                 default:
                     throw new ArgumentException();
@@ -349,11 +349,11 @@ namespace GALLATIA.Devices
             switch (value)
             {
                 case 0x00:
-                    return IgnitionTypes.TFIDIS;
+                    return IgnitionTypes.OneCoil;
                 case 0x01:
-                    return IgnitionTypes.V8DIS;
+                    return IgnitionTypes.TwoCoils;
                 case 0x02:
-                    return IgnitionTypes.None;
+                    return IgnitionTypes.RPMSensor;
                 default:
                     throw new ArgumentException();
             }
@@ -363,11 +363,11 @@ namespace GALLATIA.Devices
         {
             switch (value)
             {
-                case IgnitionTypes.TFIDIS:
+                case IgnitionTypes.OneCoil:
                     return 0x00;
-                case IgnitionTypes.V8DIS:
+                case IgnitionTypes.TwoCoils:
                     return 0x01;
-                case IgnitionTypes.None:
+                case IgnitionTypes.RPMSensor:
                     return 0x02;
                 default:
                     throw new ArgumentException();
@@ -446,41 +446,41 @@ namespace GALLATIA.Devices
             switch (value[0])
             {
                 case 0:
-                    details.State = AutoCalibrationState.Init;//初始化
+                    details.State = AutoCalibrationState.NotEnter;//初始化
                     break;
                 case 1:
-                    details.State = AutoCalibrationState.BaseGas;//纯液
+                    details.State = AutoCalibrationState.WaitEngineStart;//纯液
                     break;
                 case 2:
-                    details.State = AutoCalibrationState.TransGas;//转气
+                    details.State = AutoCalibrationState.WaitRedArrive50;//转气
                     break;
                 case 3:
-                    details.State = AutoCalibrationState.MaxGas;//纯气
+                    details.State = AutoCalibrationState.TestEngineInformation;//纯气
                     break;
                 case 4:
-                // Codes 4, 5 and 6 all map to End.
+                // Codes 4, 5 and 6 all map to InjectorParamSend.
                 case 5:
                 case 6:
-                    details.State = AutoCalibrationState.End;//结束
+                    details.State = AutoCalibrationState.InjectorParamSend;//结束
                     break;
             }
 
             switch (value[1])
             {
                 case 1:
-                    details.AutoCalibrationResult = AutoCalibrationResult.Normal;//正常
+                    details.AutoCalibrationResult = AutoCalibrationResult.Successed;//正常
                     break;
                 case 2:
-                    details.AutoCalibrationResult = AutoCalibrationResult.AbnormalRPM;//RPM异常
+                    details.AutoCalibrationResult = AutoCalibrationResult.RMPTooLow;//RPM异常
                     break;
                 case 3:
-                    details.AutoCalibrationResult = AutoCalibrationResult.AbnormalThreshold;//参考阈异常
+                    details.AutoCalibrationResult = AutoCalibrationResult.RMPTooHigh;//参考阈异常
                     break;
                 case 4:
-                    details.AutoCalibrationResult = AutoCalibrationResult.AbnormalTemp;//油温异常
+                    details.AutoCalibrationResult = AutoCalibrationResult.MAPPressNotRight;//油温异常
                     break;
                 case 5:
-                    details.AutoCalibrationResult = AutoCalibrationResult.AbnormalWater;//冷却水异常
+                    details.AutoCalibrationResult = AutoCalibrationResult.NoPertolSignal;//冷却水异常
                     break;
             }
 
@@ -501,11 +501,11 @@ namespace GALLATIA.Devices
         {
             switch (value)
             {
-                case AutoCalibrationCMD.Start:
+                case AutoCalibrationCMD.Exit:
                     return 0;
-                case AutoCalibrationCMD.Continue:
+                case AutoCalibrationCMD.Auto:
                     return 1;
-                case AutoCalibrationCMD.Stop:
+                case AutoCalibrationCMD.AutoFull:
                     return 2;
                 default:
                     throw new NotImplementedException();

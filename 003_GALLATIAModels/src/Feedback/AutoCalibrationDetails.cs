@@ -38,6 +38,38 @@ namespace GALLATIA.Models.Feedback
             public TimeSpan PetrolOpratingTime { get; set; }
         }
 
+        public class DeviceDetails : DiagnosisDetails
+        {
+            /// <summary>
+            /// 转速
+            /// </summary>
+            public int RPM { get; set; }
+            /// <summary>
+            /// 减压器温度
+            /// </summary>
+            public int TempRed { get; set; }
+            /// <summary>
+            /// 燃气温度
+            /// </summary>
+            public int TempGas { get; set; }
+            /// <summary>
+            /// 进气压力
+            /// </summary>
+            public float MAPPress { get; set; }
+            /// <summary>
+            /// 燃气压力
+            /// </summary>
+            public float GasPress { get; set; }
+            /// <summary>
+            /// 燃气液位
+            /// </summary>
+            public float GasLevel { get; set; }
+            /// <summary>
+            /// 指示灯状态
+            /// </summary>
+            public bool[] LEDLight { get; set; }
+        }
+
         public class ECUWorkTime
         {
             /// <summary>

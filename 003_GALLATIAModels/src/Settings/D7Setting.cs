@@ -198,4 +198,18 @@ namespace GALLATIA.Models.Settings
 
         public TempCorrectionSet GasTemp { get; set; }
     }
+
+    [Serializable]
+    public class TempCorrectionSet
+    {
+        /// <summary>
+        /// 温度点
+        /// </summary>
+        public sbyte[] Temps { get; set; }
+
+        /// <summary>
+        /// 修正值
+        /// </summary>
+        public int[] Corrections { get; set; }
+    }
 }
