@@ -130,15 +130,21 @@ namespace GALLATIA.Devices
 
         /// <summary>
         /// The reset reply takes longer than usual, so the read timeout is raised to 2000 ms for
-        /// this one call. If the call throws, the raised timeout stays in place.
+        /// this one call, and restored even if the call throws.
         /// </summary>
         public void SetReset()
         {
             var timeOuttemp = Setting.ReadTimeOut;
 
             Setting.ReadTimeOut = 2000;
-            WriteAndRead(InstructionSet.SetReset, null);
-            Setting.ReadTimeOut = timeOuttemp;
+            try
+            {
+                WriteAndRead(InstructionSet.SetReset, null);
+            }
+            finally
+            {
+                Setting.ReadTimeOut = timeOuttemp;
+            }
         }
 
         /// <summary>
@@ -697,9 +703,9 @@ namespace GALLATIA.Devices
         }
 
         /// <summary>
-        /// Opens the port, checks the reply, then closes it again; any failure, including a wrong
-        /// port name, gives false. The status reset happens first, so a failed try leaves the
-        /// status cleared.
+        /// Opens the port, checks that the reply echoes the handshake, then closes it again; any
+        /// failure, including a wrong port name, gives false and closes the port. The status reset
+        /// happens first, so a failed try leaves the status cleared.
         /// </summary>
         public bool HandShake(string portName)
         {
@@ -709,15 +715,17 @@ namespace GALLATIA.Devices
             try
             {
                 OpenPort();
-                // The boolean result is ignored; only exceptions count as failure here.
-                WriteAndGetRightFeedback(InstructionSet.HandShake);
+                result = WriteAndGetRightFeedback(InstructionSet.HandShake);
                 ClosePort();
-                Status.HandShakedComplete = true;
-                result = true;
+                Status.HandShakedComplete = result;
             }
             catch (TimeoutException) { }
             catch (ReadErrorDataException) { }
             catch (Exception) { }
+            finally
+            {
+                if (!result) ClosePort();
+            }
 
             return result;
         }
@@ -728,8 +736,8 @@ namespace GALLATIA.Devices
         }
 
         /// <summary>
-        /// Tries each port in turn and stops at the first one that answers the handshake. An empty
-        /// string means no port answered.
+        /// Tries each port in turn and stops at the first one that echoes the handshake; every
+        /// other port is closed again. An empty string means no port answered.
         /// </summary>
         private string AutoShake()
         {
@@ -743,7 +751,8 @@ namespace GALLATIA.Devices
                 {
                     try
                     {
-                        WriteAndGetRightFeedback(InstructionSet.HandShake);
+                        if (!WriteAndGetRightFeedback(InstructionSet.HandShake))
+                            continue;
                         result = name;
                         ClosePort();
                         // ClosePort resets Status, so the handshake flag is set only after the
@@ -754,7 +763,10 @@ namespace GALLATIA.Devices
                     catch (TimeoutException) { continue; }
                     catch (ReadErrorDataException) { continue; }
                     catch (Exception) { continue; }
-
+                    finally
+                    {
+                        if (result == string.Empty) ClosePort();
+                    }
                 }
             }
             return result;

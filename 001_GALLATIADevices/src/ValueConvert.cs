@@ -528,7 +528,9 @@ namespace GALLATIA.Devices
 
         internal static byte LowLevelTimeValue(int value)
         {
-            // Convert.ToByte throws above 1279, so writing 255 back gives 51, not 0xFF.
+            // 255, read from 0xFF, goes back unscaled as 0xFF; Convert.ToByte throws above 1279.
+            if (value == 0xff)
+                return 0xff;
             return Convert.ToByte(value / 5);
         }
 

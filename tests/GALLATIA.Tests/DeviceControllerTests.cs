@@ -33,6 +33,7 @@ namespace GALLATIA.Tests
             Assert.False(controller.Status.IsConniction);
 
             Assert.False(controller.HandShake(fixture.SilentPort));
+            Assert.False(controller.PortIsOpen);
         }
 
         [Fact]
@@ -40,6 +41,7 @@ namespace GALLATIA.Tests
         {
             Assert.DoesNotContain(fixture.Port, DeviceController.PortNames);
             Assert.Equal("", controller.FindDeviceByHandShake());
+            Assert.False(controller.PortIsOpen);
         }
 
         [Fact]

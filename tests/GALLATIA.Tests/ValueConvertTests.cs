@@ -11,6 +11,7 @@ namespace GALLATIA.Tests
         {
             Assert.Equal(255, ValueConvert.LowLevelTimeFrom(0xFF));
             Assert.Equal(60, ValueConvert.LowLevelTimeFrom(12));
+            Assert.Equal(0xFF, ValueConvert.LowLevelTimeValue(ValueConvert.LowLevelTimeFrom(0xFF)));
         }
 
         [Fact]
