@@ -12,8 +12,7 @@ namespace GALLATIA.Devices
         {
             var lenght = (byte)(data == null ? 4 : 4 + data.Length);
             var checkCode = CalcCheckCode(head, lenght, commond, data);
-            var packet = new D07Packet(head, commond, lenght, checkCode, data);
-            return packet;
+            return new D07Packet(head, commond, lenght, checkCode, data);
         }
 
         /// <summary>

@@ -478,8 +478,8 @@ namespace GALLATIA.Devices
             result.GasesTime = gasesTime;
 
             result.RPM = ValueConvert.RealyDataFrom(packet.DataValues[16], packet.DataValues[17]);
-            result.TempRed = (int)ValueConvert.TempFrom(packet.DataValues[18]);
-            result.TempGas = (int)ValueConvert.TempFrom(packet.DataValues[19]);
+            result.TempRed = ValueConvert.TempFrom(packet.DataValues[18]);
+            result.TempGas = ValueConvert.TempFrom(packet.DataValues[19]);
             result.MAPPress = ValueConvert.PressFrom(packet.DataValues[20]);
             result.GasPress = ValueConvert.PressFrom(packet.DataValues[21]);
             result.GasLevel = ValueConvert.GasLevelFrom(new byte[] { packet.DataValues[22] })[0];
@@ -569,8 +569,7 @@ namespace GALLATIA.Devices
         public ECUWorkTime GetECUTime()
         {
             var packet = WriteAndRead(InstructionSet.ECUTime);
-            var result = ValueConvert.ECUWorkTimeFrom(packet.DataValues);
-            return result;
+            return ValueConvert.ECUWorkTimeFrom(packet.DataValues);
         }
 
         /// <summary>
@@ -628,11 +627,11 @@ namespace GALLATIA.Devices
             result.CarParmamters.FuelType = ValueConvert.FuelTypeFrom(data[1]);
             result.CarParmamters.Injection = ValueConvert.InjectionFrom(data[2]);
             result.Calibration.MinThreshold = ValueConvert.MinThresholdFrom(data[3]);
-            result.Switch.SwitchTemp = (int)data[4];
+            result.Switch.SwitchTemp = data[4];
             result.Switch.SwitchRPM = ValueConvert.SwitchRPMFrom(data[5]);
             result.Switch.SwitchMode = ValueConvert.SwitchModeFrom(data[6]);
             result.Switch.OverlapTimes = ValueConvert.OverlapTimesFrom(data[7]);
-            result.Calibration.Alfa = (int)data[8];
+            result.Calibration.Alfa = data[8];
             result.Calibration.Offset = ValueConvert.OffsetFrom(data[9], data[10]);
             result.Calibration.EnableMapTable = ValueConvert.EnableMapTableFrom(data[11]);
             result.Sensors.ReducerTempSens = ValueConvert.TempSensFrom(data[12]);
@@ -650,7 +649,7 @@ namespace GALLATIA.Devices
             result.Sensors.MiniGasTemp = ValueConvert.TempFrom(data2[8]);
             result.Switch.OrderDelay = ValueConvert.OrderDelayFrom(data2[9]);
             result.MapTable.ExtraThreshold = ValueConvert.ExtraThresholdFrom(data2[10]);
-            result.Sensors.MAPPressFix = (int)data2[11];
+            result.Sensors.MAPPressFix = data2[11];
             result.Sensors.LowLevelTime = ValueConvert.LowLevelTimeFrom(data2[12]);
             result.CarParmamters.HotStart = ValueConvert.HotStartFrom(data2[13]);
             //End extend data
@@ -784,9 +783,8 @@ namespace GALLATIA.Devices
         /// </summary>
         private bool WriteAndGetRightFeedback(byte cmd, byte[] data = null)
         {
-            var temp = (D07Packet)null;
-            temp = WriteAndRead(cmd, data);
-            if (temp.CommondValue == cmd)
+            var packet = WriteAndRead(cmd, data);
+            if (packet.CommondValue == cmd)
             {
                 return true;
             }

@@ -104,8 +104,7 @@ namespace GALLATIA.Devices
         {
             // Truncates instead of rounding, so a value read back through MinThresholdFrom may
             // come out one step lower; results above 255 wrap when cast.
-            byte va = (byte)((minThreshold * 1000) / 16);
-            return va;
+            return (byte)((minThreshold * 1000) / 16);
         }
 
         internal static int SwitchRPMFrom(byte value)
@@ -162,9 +161,7 @@ namespace GALLATIA.Devices
         {
             // Little-endian signed 16-bit in hundredths: low 0x9C, high 0xFF gives -100, that is
             // -1.00.
-            int val = (high << 8) | low;
-            short a = (short)val;
-            return a / 100.0f;
+            return (short)((high << 8) | low) / 100.0f;
         }
 
         internal static byte[] OffsetValue(float value)
@@ -424,7 +421,7 @@ namespace GALLATIA.Devices
         internal static int RealyDataFrom(byte lowBit, byte hightBit)
         {
             // Unsigned little-endian 16-bit, from 0 to 65535.
-            return (int)((hightBit << 8) | lowBit);
+            return (hightBit << 8) | lowBit;
         }
 
         internal static float PressFrom(byte p)
@@ -536,7 +533,7 @@ namespace GALLATIA.Devices
 
         internal static bool HotStartFrom(byte value)
         {
-            return value == 0x01 ? true : false;
+            return value == 0x01;
         }
 
         internal static byte HotStartValue(bool value)
@@ -597,7 +594,7 @@ namespace GALLATIA.Devices
                 for (; i < pwd.Length; i++)
                     value[i] = Convert.ToByte(pwd[i]);
                 for (; i < 4; i++)
-                    value[i] = Convert.ToByte(255);//非命令位补0xff
+                    value[i] = 0xff;//非命令位补0xff
             }
             else
             {

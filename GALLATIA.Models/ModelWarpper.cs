@@ -1,5 +1,3 @@
-using System.Linq.Expressions;
-
 namespace GALLATIA.Models
 {
     public class ModelWarpper<TStatus, TModel>
