@@ -86,9 +86,9 @@ namespace GALLATIA.Devices
                         offset++;
                     }
                 }
-                catch (Exception ee)
+                catch (Exception ex)
                 {
-                    System.Console.WriteLine(ee.Message);
+                    Console.WriteLine(ex.Message);
                 }
             //填充完毕后构建包
             if (Lenght.HasValue && FillLenght == Lenght.Value)

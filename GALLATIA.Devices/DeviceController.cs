@@ -134,7 +134,7 @@ namespace GALLATIA.Devices
         /// </summary>
         public void SetReset()
         {
-            var timeOuttemp = Setting.ReadTimeOut;
+            var oldReadTimeOut = Setting.ReadTimeOut;
 
             Setting.ReadTimeOut = 2000;
             try
@@ -143,7 +143,7 @@ namespace GALLATIA.Devices
             }
             finally
             {
-                Setting.ReadTimeOut = timeOuttemp;
+                Setting.ReadTimeOut = oldReadTimeOut;
             }
         }
 
@@ -231,9 +231,9 @@ namespace GALLATIA.Devices
             {
                 for (int i = 0, j = 0; i < 6; i++, j += 2)
                 {
-                    var vs = ValueConvert.TinjValue(value[i]);
-                    data[j] = vs[0];
-                    data[j + 1] = vs[1];
+                    var bytes = ValueConvert.TinjValue(value[i]);
+                    data[j] = bytes[0];
+                    data[j + 1] = bytes[1];
                 }
 
             }
@@ -241,9 +241,9 @@ namespace GALLATIA.Devices
             {
                 for (int i = 6, j = 0; i < 12; i++, j += 2)
                 {
-                    var vs = ValueConvert.TinjValue(value[i]);
-                    data[j] = vs[0];
-                    data[j + 1] = vs[1];
+                    var bytes = ValueConvert.TinjValue(value[i]);
+                    data[j] = bytes[0];
+                    data[j + 1] = bytes[1];
                 }
             }
             WriteAndRead(isOver6 == false ? InstructionSet.SetMapTinjHead[0] : InstructionSet.SetMapTinjHead[1], data);
@@ -533,21 +533,21 @@ namespace GALLATIA.Devices
             var cmds = InstructionSet.MapTableSettings;
             var result = new MapTableSettings();
             //RPM值
-            var temp = WriteAndRead(cmds[0]);
+            var packet = WriteAndRead(cmds[0]);
             // Command 0 returns the RPM heads and command 1 the Tinj heads as 2-byte pairs; each
             // further command returns one raw data row.
-            result.RPMHeads = temp.DataValues.Select(m => ValueConvert.MapTableRPMFrom(m)).ToArray();
+            result.RPMHeads = packet.DataValues.Select(m => ValueConvert.MapTableRPMFrom(m)).ToArray();
             //Tinj值
-            temp = WriteAndRead(cmds[1]);
-            result.TinjHeads = new float[temp.DataValues.Length / 2];
-            int ij = 0;
-            int jj = 0;
+            packet = WriteAndRead(cmds[1]);
+            result.TinjHeads = new float[packet.DataValues.Length / 2];
+            int byteIndex = 0;
+            int headIndex = 0;
             // An odd reply length would read past the end on the last pair.
-            while (ij < temp.DataValues.Length)
+            while (byteIndex < packet.DataValues.Length)
             {
-                result.TinjHeads[jj] = ValueConvert.TinjTimeFrom(temp.DataValues[ij], temp.DataValues[ij + 1]);
-                ij += 2;
-                jj++;
+                result.TinjHeads[headIndex] = ValueConvert.TinjTimeFrom(packet.DataValues[byteIndex], packet.DataValues[byteIndex + 1]);
+                byteIndex += 2;
+                headIndex++;
             }
             //数据
             result.Data = new int[cmds.Length - 2][];
@@ -555,8 +555,8 @@ namespace GALLATIA.Devices
             int j = 0;
             while (i < cmds.Length)
             {
-                temp = WriteAndRead(cmds[i]);
-                result.Data[j] = temp.DataValues.Select(m => (int)m).ToArray();
+                packet = WriteAndRead(cmds[i]);
+                result.Data[j] = packet.DataValues.Select(m => (int)m).ToArray();
                 i++;
                 j++;
             }
@@ -679,11 +679,11 @@ namespace GALLATIA.Devices
         {
             var packet = WriteAndRead(InstructionSet.FireWareInfo);
             // The third byte is shown as a character suffix, so bytes 3, 1 and 'b' read as "3.1b".
-            var result = Char.ConvertFromUtf32(packet.DataValues[2]);
+            var suffix = Char.ConvertFromUtf32(packet.DataValues[2]);
             return string.Format("{0}.{1}{2}"
                 , packet.DataValues[0]
                 , packet.DataValues[1]
-                , result);
+                , suffix);
         }
 
         private string GetHardVer()

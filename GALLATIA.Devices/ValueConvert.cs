@@ -166,11 +166,11 @@ namespace GALLATIA.Devices
 
         internal static byte[] OffsetValue(float value)
         {
-            int a = Convert.ToInt32(value * 100);
+            int hundredths = Convert.ToInt32(value * 100);
             // Negative values become their two's-complement 16-bit form: -1.00 becomes 65436,
             // bytes 0x9C, 0xFF.
-            if (a < 0) a = 0xffff + a + 1;
-            return new byte[] { (byte)(a & 0xff), (byte)((a & 0xff00) >> 8) };
+            if (hundredths < 0) hundredths = 0xffff + hundredths + 1;
+            return new byte[] { (byte)(hundredths & 0xff), (byte)((hundredths & 0xff00) >> 8) };
         }
 
         internal static bool EnableMapTableFrom(byte value)
@@ -391,9 +391,9 @@ namespace GALLATIA.Devices
         internal static byte[] TinjValue(float value)
         {
             // Only the low 16 bits are sent, so values of 65.536 or more wrap.
-            int a = (int)(value * 1000);
+            int thousandths = (int)(value * 1000);
 
-            return new byte[] { (byte)(a & 0xff), (byte)((a & 0xff00) >> 8) };
+            return new byte[] { (byte)(thousandths & 0xff), (byte)((thousandths & 0xff00) >> 8) };
         }
 
         internal static int MapTableRPMFrom(byte value)
