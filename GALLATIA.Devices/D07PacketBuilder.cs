@@ -10,7 +10,7 @@ namespace GALLATIA.Devices
         /// </summary>
         public static D07Packet BuildPacket(byte head, byte commond, byte[] data = null)
         {
-            var lenght = (byte)(data == null ? 4 : 4 + data.Length);
+            var lenght = (byte)(data == null ? D07Packet.MinBytes : D07Packet.MinBytes + data.Length);
             var checkCode = CalcCheckCode(head, lenght, commond, data);
             return new D07Packet(head, commond, lenght, checkCode, data);
         }
@@ -24,11 +24,11 @@ namespace GALLATIA.Devices
             byte[] raw;
             if (data == null)
             {
-                raw = new byte[4];
+                raw = new byte[D07Packet.MinBytes];
             }
             else
             {
-                raw = new byte[4 + data.Length];
+                raw = new byte[D07Packet.MinBytes + data.Length];
                 Buffer.BlockCopy(data, 0, raw, 3, data.Length);
             }
             raw[0] = head;
@@ -60,7 +60,7 @@ namespace GALLATIA.Devices
             // A bare 4-byte frame keeps DataValues null; the check sum treats null as no data.
             if (raw.Length > D07Packet.MinBytes)
             {
-                packet.DataValues = new byte[raw.Length - 4];
+                packet.DataValues = new byte[raw.Length - D07Packet.MinBytes];
                 Buffer.BlockCopy(raw, 3, packet.DataValues, 0, packet.DataValues.Length);
             }
             if (raw[raw.Length-1] != CalcCheckCode(raw[0], raw[1], raw[2], packet.DataValues))

@@ -67,24 +67,24 @@ namespace EcuStandIn
             {
                 // cylinders 4, LPG, sequential, threshold 1.6, 40 °C, 3000 rpm, mode 0, overlap 2.5,
                 // alfa 10, offset 1.00, map table on, sensor 0, level sensor 0-90 Ω, levels 0.5-2.0
-                [0x11] = new byte[] { 0x0F, 0, 0, 100, 40, 150, 0, 25, 10, 100, 0, 1, 0, 2, 25, 50, 75, 100 },
+                [InstructionSet.ECUSetting] = new byte[] { 0x0F, 0, 0, 100, 40, 150, 0, 25, 10, 100, 0, 1, 0, 2, 25, 50, 75, 100 },
                 // auto off, 800 rpm, sensor 0, 2.00 and 0.80 bar, 200, sensor source, one coil,
                 // 20 °C, 100, threshold 1.0, MAP fix 100, low level 60, no hot start
-                [0x13] = new byte[] { 1, 40, 0, 200, 80, 10, 0, 0, 20, 5, 50, 100, 12, 0 },
-                [0x12] = TempTable(),
-                [0x14] = TempTable(),
-                [0x20] = new byte[] { 10, 15, 20, 25, 30, 40, 50, 60 },
-                [0x21] = Enumerable.Range(2, 12).SelectMany(ms => new byte[] { (byte)(ms * 1000 & 0xFF), (byte)(ms * 1000 >> 8) }).ToArray(),
+                [InstructionSet.ECUExtendSetting] = new byte[] { 1, 40, 0, 200, 80, 10, 0, 0, 20, 5, 50, 100, 12, 0 },
+                [InstructionSet.RedTempCorrectionSettings] = TempTable(),
+                [InstructionSet.GasTempCorrectionSettings] = TempTable(),
+                [InstructionSet.MapTableSettings[0]] = new byte[] { 10, 15, 20, 25, 30, 40, 50, 60 },
+                [InstructionSet.MapTableSettings[1]] = Enumerable.Range(2, 12).SelectMany(ms => new byte[] { (byte)(ms * 1000 & 0xFF), (byte)(ms * 1000 >> 8) }).ToArray(),
                 // petrol times 3.500 ms, gas times 4.200 ms, 850 rpm, 60 and 25 °C, 0.45 and 1.20
                 // bar, level 1.5, lights 0x05
-                [0x10] = new byte[] { 0xAC, 0x0D, 0xAC, 0x0D, 0xAC, 0x0D, 0xAC, 0x0D, 0x68, 0x10, 0x68, 0x10, 0x68, 0x10, 0x68, 0x10, 0x52, 0x03, 60, 25, 45, 120, 75, 0x05 },
+                [InstructionSet.RealyData] = new byte[] { 0xAC, 0x0D, 0xAC, 0x0D, 0xAC, 0x0D, 0xAC, 0x0D, 0x68, 0x10, 0x68, 0x10, 0x68, 0x10, 0x68, 0x10, 0x52, 0x03, 60, 25, 45, 120, 75, 0x05 },
                 // system 1234 h 56 min, gas 789 h 12 min
-                [0x30] = new byte[] { 0xD2, 0x04, 56, 0x15, 0x03, 12 },
-                [0x40] = new byte[] { 3, 1, 20 },
-                [0x03] = new byte[] { 2, 1 },
-                [0x02] = new byte[] { 3, 1, (byte)'b' },
+                [InstructionSet.ECUTime] = new byte[] { 0xD2, 0x04, 56, 0x15, 0x03, 12 },
+                [InstructionSet.GetAutoCalibrationState] = new byte[] { 3, 1, 20 },
+                [InstructionSet.HardVer] = new byte[] { 2, 1 },
+                [InstructionSet.FireWareInfo] = new byte[] { 3, 1, (byte)'b' },
             };
-            for (byte row = 0x22; row <= 0x2D; row++)
+            foreach (var row in InstructionSet.MapTableSettings.Skip(2))
                 replies[row] = Enumerable.Repeat((byte)100, 8).ToArray();
             password = null;
             passwordEntered = false;
@@ -102,33 +102,33 @@ namespace EcuStandIn
         /// </summary>
         public byte[] Answer(byte cmd, byte[] data)
         {
-            if (cmd >= 0x81 && cmd <= 0x8E)
-                Put(0x11, cmd - 0x81 + (cmd > 0x8A ? 1 : 0), data);// 0x8A writes two bytes
-            else if (cmd >= 0xB0 && cmd <= 0xBD)
-                Put(0x13, cmd - 0xB0, data);
-            else if (cmd >= 0x8F && cmd <= 0x9F)
-                Put(0x12, cmd - 0x8F, data);
-            else if (cmd >= 0xCF && cmd <= 0xDF)
-                Put(0x14, cmd - 0xCF, data);
-            else if (cmd == 0xA2)
-                Put(0x20, 0, data);
-            else if (cmd == 0xA0 || cmd == 0xA1)
-                Put(0x21, (cmd - 0xA0) * 12, data);
-            else if (cmd >= 0xA3 && cmd <= 0xAE)
-                Put((byte)(cmd - 0xA3 + 0x22), 0, data);
-            else if (cmd == 0xF7)
+            if (cmd >= InstructionSet.SetCylinders && cmd <= InstructionSet.SetGasLevel)
+                Put(InstructionSet.ECUSetting, cmd - InstructionSet.SetCylinders + (cmd > InstructionSet.SetOffset ? 1 : 0), data);// SetOffset writes two bytes
+            else if (cmd >= InstructionSet.SetNoInjAutoOff && cmd <= InstructionSet.SetHotStart)
+                Put(InstructionSet.ECUExtendSetting, cmd - InstructionSet.SetNoInjAutoOff, data);
+            else if (cmd >= InstructionSet.SetRedTempCorrection[0] && cmd <= InstructionSet.SetRedTempValueCorrection[8])
+                Put(InstructionSet.RedTempCorrectionSettings, cmd - InstructionSet.SetRedTempCorrection[0], data);
+            else if (cmd >= InstructionSet.SetGasTempCorrection[0] && cmd <= InstructionSet.SetGasTempValueCorrection[8])
+                Put(InstructionSet.GasTempCorrectionSettings, cmd - InstructionSet.SetGasTempCorrection[0], data);
+            else if (cmd == InstructionSet.SetMapRPMHead)
+                Put(InstructionSet.MapTableSettings[0], 0, data);
+            else if (cmd == InstructionSet.SetMapTinjHead[0] || cmd == InstructionSet.SetMapTinjHead[1])
+                Put(InstructionSet.MapTableSettings[1], (cmd - InstructionSet.SetMapTinjHead[0]) * 12, data);
+            else if (cmd >= InstructionSet.SetMapValue[0] && cmd <= InstructionSet.SetMapValue[11])
+                Put(InstructionSet.MapTableSettings[cmd - InstructionSet.SetMapValue[0] + 2], 0, data);
+            else if (cmd == InstructionSet.SetPasssword)
             {
                 password = data;
                 passwordEntered = false;
             }
-            else if (cmd == 0xF6)
+            else if (cmd == InstructionSet.InputPassword)
                 passwordEntered = password != null && data != null && data.SequenceEqual(password);
-            else if (cmd == 0xF0)
+            else if (cmd == InstructionSet.SetReset)
             {
                 Thread.Sleep(1500);// the reset takes longer than a usual reply
                 LoadDefaults();
             }
-            else if (cmd == 0x07)
+            else if (cmd == InstructionSet.PasswordIsSet)
                 return new byte[] { (byte)(password != null && !passwordEntered ? 1 : 0) };
             else if (replies.TryGetValue(cmd, out byte[] reply))
                 return reply;

@@ -9,8 +9,8 @@ namespace GALLATIA.Tests
         [Fact]
         public void Packet_RoundTripsThroughTryBuild()
         {
-            var packet = D07PacketBuilder.BuildPacket(218, 0x03, new byte[] { 2, 1 });
-            var raw = D07PacketBuilder.BuildRaw(218, 0x03, 2, 1);
+            var packet = D07PacketBuilder.BuildPacket(InstructionSet.RecivedHead, 0x03, new byte[] { 2, 1 });
+            var raw = D07PacketBuilder.BuildRaw(InstructionSet.RecivedHead, 0x03, 2, 1);
             Assert.Equal(raw, packet.GetBytes());
 
             Assert.Equal(PacketParseStatus.Successed, D07PacketBuilder.TryBuild(raw, out D07Packet parsed));
@@ -27,7 +27,7 @@ namespace GALLATIA.Tests
         [Fact]
         public void TryBuild_RefusesWrongLengthAndCheckByte()
         {
-            var raw = D07PacketBuilder.BuildRaw(218, 0x07, 1);
+            var raw = D07PacketBuilder.BuildRaw(InstructionSet.RecivedHead, 0x07, 1);
             Assert.Equal(PacketParseStatus.LenghtError, D07PacketBuilder.TryBuild(raw[..4], out _));
             raw[3] = 0;
             Assert.Equal(PacketParseStatus.CheckFaild, D07PacketBuilder.TryBuild(raw, out _));
@@ -37,7 +37,7 @@ namespace GALLATIA.Tests
         public void Analyzer_AssemblesReplySplitOverReads()
         {
             IAnalyzer<D07Packet> analyzer = new D07Analyzer();
-            var raw = D07PacketBuilder.BuildRaw(218, 0x03, 2, 1);
+            var raw = D07PacketBuilder.BuildRaw(InstructionSet.RecivedHead, 0x03, 2, 1);
 
             Assert.Equal(AnalyzerResultStatus.None, analyzer.Analyzing(new byte[] { 0x00, 0x55, raw[0] }, out _));
             Assert.Equal(AnalyzerResultStatus.None, analyzer.Analyzing(raw[1..3], out _));
@@ -49,9 +49,9 @@ namespace GALLATIA.Tests
         public void Analyzer_AnswersErrorOnBadFrames()
         {
             IAnalyzer<D07Packet> analyzer = new D07Analyzer();
-            Assert.Equal(AnalyzerResultStatus.Error, analyzer.Analyzing(new byte[] { 218, 1 }, out _));
+            Assert.Equal(AnalyzerResultStatus.Error, analyzer.Analyzing(new byte[] { InstructionSet.RecivedHead, 1 }, out _));
 
-            var raw = D07PacketBuilder.BuildRaw(218, 0x03, 2, 1);
+            var raw = D07PacketBuilder.BuildRaw(InstructionSet.RecivedHead, 0x03, 2, 1);
             raw[^1]++;
             Assert.Equal(AnalyzerResultStatus.Error, analyzer.Analyzing(raw, out _));
         }
