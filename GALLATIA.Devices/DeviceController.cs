@@ -715,16 +715,16 @@ namespace GALLATIA.Devices
             {
                 OpenPort();
                 result = WriteAndGetRightFeedback(InstructionSet.HandShake);
-                ClosePort();
-                Status.HandShakedComplete = result;
             }
             catch (TimeoutException) { }
             catch (ReadErrorDataException) { }
             catch (Exception) { }
             finally
             {
-                if (!result) ClosePort();
+                ClosePort();
             }
+            // ClosePort resets Status, so the handshake flag is set only after the close.
+            Status.HandShakedComplete = result;
 
             return result;
         }
